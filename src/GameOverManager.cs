@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class GameOverManager : MonoBehaviour
+{
+
+    public PlayerHealth playerHealth;
+
+    Animator anim;
+    
+
+    void Awake ()
+    {
+        anim = GetComponent <Animator> ();
+    }
+
+
+		
+	
+	// Update is called once per frame
+	void Update () {
+        // Checked every frame; the GameOver trigger is set on every frame while health is zero or
+        // below.
+        if (playerHealth.currentHealth <= 0)
+        {
+            anim.SetTrigger("GameOver");
+        }
+    }
+}
