@@ -1,6 +1,5 @@
 using UnityEngine;
 using Oculus.Platform;
-using Oculus.Platform.Models;
 
 /// <summary>
 /// Checks the store entitlement at startup and quits if the check reports an error.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using CompleteProject;
 
 public class EnemyCount : MonoBehaviour
 {
@@ -8,7 +7,7 @@ public class EnemyCount : MonoBehaviour
     public float spawnTime = 3f;
     public float wavecount;
     public GameObject spawn;
-    public PlayerHealth m_PlayerHealth;
+    public PlayerController m_PlayerHealth;
     public GameObject enemy;
     public Transform[] spawnPoints;
     public GameObject[] someObjects;
@@ -28,7 +27,7 @@ public class EnemyCount : MonoBehaviour
     {
         someObjects = GameObject.FindGameObjectsWithTag("Enemy");
 
-        if (wavecount > 0f && m_PlayerHealth.currentHealth > 0f && !isWait && someObjects.Length < maxcount)
+        if (wavecount > 0f && m_PlayerHealth.CurrentHealth > 0f && !isWait && someObjects.Length < maxcount)
         {
             // Set before spawning so later steps wait spawnTime seconds.
             isWait = true;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class GameOverManager : MonoBehaviour
 {
 
-    public PlayerHealth playerHealth;
+    public PlayerController playerHealth;
 
     Animator anim;
     
@@ -20,7 +20,7 @@ public class GameOverManager : MonoBehaviour
 	void Update () {
         // Checked every frame; the GameOver trigger is set on every frame while health is zero or
         // below.
-        if (playerHealth.currentHealth <= 0)
+        if (playerHealth.CurrentHealth <= 0)
         {
             anim.SetTrigger("GameOver");
         }

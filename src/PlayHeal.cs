@@ -19,7 +19,7 @@ public class PlayHeal : MonoBehaviour
     /// This method is private, so it can be reached only by a message sent by name. Health is not
     /// clamped here.
     /// </summary>
-    void TakeDamage(float hit)
+    void Hit(float hit)
     {
         Health = Health - hit;
 

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// Supply box: opened once by the player, it gives its ammo or health.
+/// </summary>
+public class Box : MonoBehaviour
+{
+    public enum TypeBox
+    {
+        Ammo,
+        Health,
+    }
+
+    public TypeBox TypeBoxDrop;
+    public int CountValue;
+    public bool open;
+
+    // optional
+    public Animation AnimationOpen;
+
+    public void Open()
+    {
+        open = true;
+
+        if (AnimationOpen)
+        {
+            AnimationOpen.Play();
+        }
+    }
+
+    public int GetValueCount()
+    {
+        return CountValue;
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Raised by InteractManager after each turn of the player.
+/// </summary>
+public class EventSwipeCamera : MonoBehaviour
+{
+    public UnityEvent eventSwipe = new UnityEvent();
+
+    public void PlayerSwipeCamera()
+    {
+        eventSwipe.Invoke();
+    }
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The player's gun. Fire is called every frame the trigger is held on a target, so the reload
+/// time sets the rate of fire.
+/// </summary>
+public class RocketLounch : MonoBehaviour
+{
+    public GameObject BulletPrefab;
+    public Transform PointFire;
+    public float SpeedBullet = 20;
+    public float TimeReload = 0.5f;
+    public float TimeLifeBullet = 3;
+
+    public int CurrentAmmo = 10;
+    public int MaxAmmo = 30;
+
+    // optional
+    public Text TextAmmo;
+    public AudioSource AudioFire;
+
+    private float TimeNextFire;
+
+    void Start()
+    {
+        ShowAmmo();
+    }
+
+    public void Fire()
+    {
+        if (Time.time < TimeNextFire || CurrentAmmo <= 0)
+        {
+            return;
+        }
+
+        TimeNextFire = Time.time + TimeReload;
+        CurrentAmmo--;
+        ShowAmmo();
+
+        GameObject bullet = Instantiate(BulletPrefab, PointFire.position, PointFire.rotation);
+        // The copy is shown even when the prefab is kept hidden in the scene.
+        bullet.SetActive(true);
+        bullet.GetComponent<Rigidbody>().velocity = PointFire.forward * SpeedBullet;
+        Destroy(bullet, TimeLifeBullet);
+
+        if (AudioFire)
+        {
+            AudioFire.Play();
+        }
+    }
+
+    public void TakeAmmo(int CountAmmo)
+    {
+        CurrentAmmo = Mathf.Clamp(CurrentAmmo + CountAmmo, 0, MaxAmmo);
+        ShowAmmo();
+    }
+
+    public void RecoveryAmmo()
+    {
+        CurrentAmmo = MaxAmmo;
+        ShowAmmo();
+    }
+
+    private void ShowAmmo()
+    {
+        if (TextAmmo)
+        {
+            TextAmmo.text = CurrentAmmo.ToString();
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Teleport to the next room. Closed until ActivateTeleport; then the player entering its trigger
+/// is sent once to PointTeleport.
+/// </summary>
+public class TeleportNextRoom : MonoBehaviour
+{
+    public Transform PointTeleport;
+    public GameObject NextRoom;
+    public GameObject ThisRoom;
+    public GameObject EffectNextTeleport;
+
+    // shown when the teleport opens
+    public GameObject ObjectTeleport;
+
+    public bool TeleportActive;
+    private bool PlayerSent;
+
+    public void ActivateTeleport()
+    {
+        TeleportActive = true;
+
+        if (ObjectTeleport)
+        {
+            ObjectTeleport.SetActive(true);
+        }
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (TeleportActive && !PlayerSent && other.tag == "Player")
+        {
+            PlayerSent = true;
+            other.GetComponent<PlayerController>().TeleportNextRoom(PointTeleport, NextRoom, ThisRoom, EffectNextTeleport);
+        }
+    }
+}
