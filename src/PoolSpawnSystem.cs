@@ -8,15 +8,15 @@ using UnityEngine;
 public class PoolSpawnSystem : MonoBehaviour
 {
     // how many enemies each wave takes from the pool
-    public List<int> CountEnemiesInWaves;
+    public List<int> CountEnemiesInWaves = new List<int>();
 
     // one entry a wave, set when none of that wave is left
     public bool[] ClearWaves;
     public bool AllWavesFinish;
 
     // drops handed out in order, one of each to every spawned enemy while they last
-    public List<GameObject> DropsHealth;
-    public List<GameObject> DropsAmmo;
+    public List<GameObject> DropsHealth = new List<GameObject>();
+    public List<GameObject> DropsAmmo = new List<GameObject>();
 
     private int NextWave;
     private int CountAliveEnemies;
@@ -99,14 +99,14 @@ public class PoolSpawnSystem : MonoBehaviour
         // Only the melee and kamikaze enemies carry drops.
         if (m_EnemyAI || m_KamikadzeAI)
         {
-            if (DropsHealth != null && NextDropHealth < DropsHealth.Count)
+            if (NextDropHealth < DropsHealth.Count)
             {
                 if (m_EnemyAI) m_EnemyAI.SetDropHealth(DropsHealth[NextDropHealth]);
                 else m_KamikadzeAI.SetDropHealth(DropsHealth[NextDropHealth]);
                 NextDropHealth++;
             }
 
-            if (DropsAmmo != null && NextDropAmmo < DropsAmmo.Count)
+            if (NextDropAmmo < DropsAmmo.Count)
             {
                 if (m_EnemyAI) m_EnemyAI.SetDropAmmo(DropsAmmo[NextDropAmmo]);
                 else m_KamikadzeAI.SetDropAmmo(DropsAmmo[NextDropAmmo]);

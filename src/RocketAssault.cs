@@ -69,10 +69,21 @@ public class RocketAssault : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (Fly && other.GetComponent<Bullet>())
+        if (!Fly)
+        {
+            return;
+        }
+
+        if (other.GetComponent<Bullet>())
         {
             Destroy(other.gameObject);
             Explode(false);
+        }
+        // Touching the point's trigger is the hit: staying in it would make the point's
+        // CheckPlayerStayTrigger forget the player.
+        else if (other.transform == FinishPoint)
+        {
+            Explode(true);
         }
     }
 

@@ -161,7 +161,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        private readonly HashSet<string> triggers = new HashSet<string>();
+        private readonly Dictionary<string, bool> triggers = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value)
         {
@@ -187,7 +187,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            triggers.Add(name);
+            triggers[name] = true;
         }
 
         public void ResetTrigger(string name)
@@ -198,7 +198,7 @@ namespace UnityEngine
         // Whether the trigger is set.
         public bool GetTrigger(string name)
         {
-            return triggers.Contains(name);
+            return triggers.ContainsKey(name);
         }
     }
 
