@@ -514,7 +514,14 @@ public class InteractManager : MonoBehaviour
                 m_StartNewGame = null;
             }
 
-            
+            // Off the menu into nothing leaves the button too.
+            if (CurrentButton)
+            {
+                CurrentButton.ButtonSelect = false;
+                CurrentButton.ChangeColor(false);
+
+                CurrentButton = null;
+            }
         }
 
 
