@@ -6,7 +6,7 @@ using UnityEngine.Events;
 /// </summary>
 public class EventDeath : MonoBehaviour
 {
-    public UnityEvent eventDeath = new UnityEvent();
+    public UnityEvent eventDeath;
 
     public void EnemeDeath()
     {

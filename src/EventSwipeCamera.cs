@@ -6,7 +6,7 @@ using UnityEngine.Events;
 /// </summary>
 public class EventSwipeCamera : MonoBehaviour
 {
-    public UnityEvent eventSwipe = new UnityEvent();
+    public UnityEvent eventSwipe;
 
     public void PlayerSwipeCamera()
     {

@@ -6,7 +6,7 @@ using UnityEngine.Events;
 /// </summary>
 public class Joyst : MonoBehaviour
 {
-    public UnityEvent Activate = new UnityEvent();
+    public UnityEvent Activate;
 
     public void Do()
     {

@@ -8,15 +8,15 @@ using UnityEngine;
 public class PoolSpawnSystem : MonoBehaviour
 {
     // how many enemies each wave takes from the pool
-    public List<int> CountEnemiesInWaves = new List<int>();
+    public List<int> CountEnemiesInWaves;
 
     // one entry a wave, set when none of that wave is left
     public bool[] ClearWaves;
     public bool AllWavesFinish;
 
     // drops handed out in order, one of each to every spawned enemy while they last
-    public List<GameObject> DropsHealth = new List<GameObject>();
-    public List<GameObject> DropsAmmo = new List<GameObject>();
+    public List<GameObject> DropsHealth;
+    public List<GameObject> DropsAmmo;
 
     private int NextWave;
     private int CountAliveEnemies;
