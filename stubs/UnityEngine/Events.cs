@@ -14,12 +14,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        // Removes one registration of the listener.
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
-
         // Calls the listeners in the order they were added.
         public void Invoke()
         {

@@ -156,7 +156,7 @@ namespace UnityEngine
         }
     }
 
-    // Parameters of an animation state machine; a trigger stays set until ResetTrigger.
+    // Parameters of an animation state machine; a trigger stays set.
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
@@ -190,11 +190,6 @@ namespace UnityEngine
             triggers[name] = true;
         }
 
-        public void ResetTrigger(string name)
-        {
-            triggers.Remove(name);
-        }
-
         // Whether the trigger is set.
         public bool GetTrigger(string name)
         {
@@ -209,8 +204,6 @@ namespace UnityEngine
     // Plays a clip; a sound stays playing until Stop.
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-
         // Test's side: how many times Play was called.
         public int PlayCount;
 
@@ -238,18 +231,14 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool isEmitting { get; private set; }
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
             isEmitting = true;
-            isPlaying = true;
         }
 
         public void Stop()
         {
             isEmitting = false;
-            isPlaying = false;
         }
     }
 
