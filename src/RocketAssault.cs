@@ -94,7 +94,6 @@ public class RocketAssault : MonoBehaviour
         if (FxExplosion)
         {
             GameObject fx = Instantiate(FxExplosion, transform.position, Quaternion.identity);
-            fx.SetActive(true);
             Destroy(fx, TimeLifeFxExplosion);
         }
 

@@ -39,8 +39,6 @@ public class RocketLounch : MonoBehaviour
         ShowAmmo();
 
         GameObject bullet = Instantiate(BulletPrefab, PointFire.position, PointFire.rotation);
-        // The copy is shown even when the prefab is kept hidden in the scene.
-        bullet.SetActive(true);
         bullet.GetComponent<Rigidbody>().velocity = PointFire.forward * SpeedBullet;
         Destroy(bullet, TimeLifeBullet);
 
