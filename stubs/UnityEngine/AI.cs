@@ -111,11 +111,7 @@ namespace UnityEngine.AI
                 {
                     continue;
                 }
-                var rotation = obj.transform.rotation;
-                var axes = new[] { rotation * Vector3.right, rotation * Vector3.up, rotation * Vector3.forward };
-                var size = Vector3.Scale(obstacle.size, obj.transform.lossyScale);
-                var half = new[] { Mathf.Abs(size.x) / 2, Mathf.Abs(size.y) / 2, Mathf.Abs(size.z) / 2 };
-                var center = obj.transform.TransformPoint(obstacle.center);
+                Physics.WorldBox(obj.transform, obstacle.center, obstacle.size, out var center, out var axes, out var half);
                 if (Physics.RayBox(sourcePosition - center, dir, axes, half, out var distance, out _) && distance < hit.distance)
                 {
                     hit = new NavMeshHit { position = sourcePosition + dir * distance, distance = distance, hit = true };

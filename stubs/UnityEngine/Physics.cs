@@ -16,14 +16,9 @@ namespace UnityEngine
 
         internal bool Live => !destroyed && enabled && gameObject.activeInHierarchy;
 
-        // World centre, axes and half sizes.
         internal void World(out Vector3 center, out Vector3[] axes, out float[] half)
         {
-            center = transform.TransformPoint(BoxCenter);
-            var rotation = transform.rotation;
-            axes = new[] { rotation * Vector3.right, rotation * Vector3.up, rotation * Vector3.forward };
-            var size = Vector3.Scale(BoxSize, transform.lossyScale);
-            half = new[] { Mathf.Abs(size.x) / 2, Mathf.Abs(size.y) / 2, Mathf.Abs(size.z) / 2 };
+            Physics.WorldBox(transform, BoxCenter, BoxSize, out center, out axes, out half);
         }
     }
 
@@ -119,6 +114,16 @@ namespace UnityEngine
                 }
             }
             return found;
+        }
+
+        // A box in an object's frame as world centre, axes and half sizes.
+        internal static void WorldBox(Transform frame, Vector3 boxCenter, Vector3 boxSize, out Vector3 center, out Vector3[] axes, out float[] half)
+        {
+            center = frame.TransformPoint(boxCenter);
+            var rotation = frame.rotation;
+            axes = new[] { rotation * Vector3.right, rotation * Vector3.up, rotation * Vector3.forward };
+            var size = Vector3.Scale(boxSize, frame.lossyScale);
+            half = new[] { Mathf.Abs(size.x) / 2, Mathf.Abs(size.y) / 2, Mathf.Abs(size.z) / 2 };
         }
 
         // Slab test in the box's axes; fails when the start is inside.
