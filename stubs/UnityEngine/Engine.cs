@@ -66,17 +66,17 @@ namespace UnityEngine
             Time.deltaTime = dt * Time.timeScale;
             Time.now += Time.deltaTime;
 
-            CallAll("FixedUpdate", true);
+            CallAll(null);
             while (fixedTime + Time.fixedDeltaTime <= Time.now + 1e-6)
             {
                 fixedTime += Time.fixedDeltaTime;
                 var frameDelta = Time.deltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                CallAll("FixedUpdate", false);
+                CallAll("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
                 Time.deltaTime = frameDelta;
             }
-            CallAll("Update", false);
+            CallAll("Update");
             NavMeshAgent.StepAll(Time.deltaTime);
             Resume(false);
 
@@ -95,8 +95,8 @@ namespace UnityEngine
             OVRInput.EndFrame();
         }
 
-        // Start runs once before a behaviour's first FixedUpdate or Update; startOnly runs it alone.
-        static void CallAll(string message, bool startOnly)
+        // Start runs once before a behaviour's first FixedUpdate or Update; a null message runs it alone.
+        static void CallAll(string message)
         {
             foreach (var obj in objects.ToArray())
             {
@@ -111,7 +111,7 @@ namespace UnityEngine
                         behaviour.started = true;
                         Call(behaviour, "Start");
                     }
-                    if (!startOnly && Runs(behaviour))
+                    if (message != null && Runs(behaviour))
                     {
                         Call(behaviour, message);
                     }
