@@ -15,17 +15,9 @@ public class Box : MonoBehaviour
     public int CountValue;
     public bool open;
 
-    // optional
-    public Animation AnimationOpen;
-
     public void Open()
     {
         open = true;
-
-        if (AnimationOpen)
-        {
-            AnimationOpen.Play();
-        }
     }
 
     public int GetValueCount()

@@ -127,6 +127,8 @@ public class ControlInteractiveObjects : MonoBehaviour
         {
             KeysTrue[i].gameObject.SetActive(false);
             Keys[i].gameObject.SetActive(false);
+            // A hidden key gets no trigger exit, so its zone flag is cleared here.
+            Keys[i].InZone = false;
             StateKey[i] = false;
         }
 

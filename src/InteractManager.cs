@@ -386,6 +386,13 @@ public class InteractManager : MonoBehaviour
                     Point.GetComponent<UiButton>().ButtonPress();
                 }
 
+                // Moving straight onto another button leaves the old one, as the miss branch does.
+                if (CurrentButton && CurrentButton.gameObject != Point.gameObject)
+                {
+                    CurrentButton.ButtonSelect = false;
+                    CurrentButton.ChangeColor(false);
+                }
+
                 CurrentButton = Point.gameObject.GetComponent<UiButton>();
 
                 // Same one-call-per-hover rule as the start button.
@@ -527,7 +534,7 @@ public class InteractManager : MonoBehaviour
 
         // rotate
 
-        if (OVRInput.Get(OVRInput.Button.DpadRight))
+        if (OVRInput.GetDown(OVRInput.Button.DpadRight))
         {
             // After each turn, the swipe event is raised if an EventSwipeCamera component is
             // present on this object.
@@ -538,7 +545,7 @@ public class InteractManager : MonoBehaviour
                 gameObject.GetComponent<EventSwipeCamera>().PlayerSwipeCamera();
             }
         }
-        else if (OVRInput.Get(OVRInput.Button.DpadLeft))
+        else if (OVRInput.GetDown(OVRInput.Button.DpadLeft))
         {
             // смещаем игрока
             m_PlayerController.Rotate(new Vector3(0, -90, 0));
@@ -555,7 +562,7 @@ public class InteractManager : MonoBehaviour
         // которая применяется к геймпаду
 
         // светим оружия
-        else if (OVRInput.Get(OVRInput.Button.DpadUp) || Input.GetKeyDown(KeyCode.Q) && !BlockSwapWeapon)
+        else if ((OVRInput.GetDown(OVRInput.Button.DpadUp) || Input.GetKeyDown(KeyCode.Q)) && !BlockSwapWeapon)
         {
             if (IndexLastWeapon > 0)
             {
@@ -569,7 +576,7 @@ public class InteractManager : MonoBehaviour
                 }
             }
         }
-        else if (OVRInput.Get(OVRInput.Button.DpadDown) || Input.GetKeyDown(KeyCode.E) && !BlockSwapWeapon)
+        else if ((OVRInput.GetDown(OVRInput.Button.DpadDown) || Input.GetKeyDown(KeyCode.E)) && !BlockSwapWeapon)
         {
             if (IndexLastWeapon > 0)
             {
@@ -675,7 +682,7 @@ public class InteractManager : MonoBehaviour
         float t = 1.0f / CountPointInLine;
 
         int count = 1;
-        for (float i = t; i < 1; i += t)
+        for (float i = t; count < CountPointInLine; i += t)
         {
             LinePoints[count] = Mathf.Pow(1 - i, 2) * StartPoint + 2 * (1 - i) * i * new Vector3(FirstPoint.x, FirstPoint.y, FirstPoint.z) + Mathf.Pow(i, 2) * EndPoint;
             count++;

@@ -54,17 +54,14 @@ public class Missle : MonoBehaviour
 
 
     /// <summary>
-    /// Each pass plays Idle, waits waitTime, then plays Shoot and hides the muzzle flash.
+    /// Once per shot: plays Idle, waits waitTime, then plays Shoot and hides the muzzle flash.
     /// </summary>
     IEnumerator WaitMuz(float waitTime)
     {
-        while (true)
-        {
-            anim.Play("Idle", PlayMode.StopAll);
-            yield return new WaitForSeconds(waitTime);
-            anim.Play("Shoot", PlayMode.StopAll);
-            muzle.enabled = false;
-        }
+        anim.Play("Idle", PlayMode.StopAll);
+        yield return new WaitForSeconds(waitTime);
+        anim.Play("Shoot", PlayMode.StopAll);
+        muzle.enabled = false;
     }
 
 }

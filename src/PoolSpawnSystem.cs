@@ -25,16 +25,7 @@ public class PoolSpawnSystem : MonoBehaviour
 
     void Start()
     {
-        InitWaves();
-    }
-
-    private void InitWaves()
-    {
-        // A list set in the Inspector is kept when it already has one entry a wave.
-        if (ClearWaves == null || ClearWaves.Length != CountEnemiesInWaves.Count)
-        {
-            ClearWaves = new bool[CountEnemiesInWaves.Count];
-        }
+        ClearWaves = new bool[CountEnemiesInWaves.Count];
     }
 
     /// <summary>
@@ -43,8 +34,6 @@ public class PoolSpawnSystem : MonoBehaviour
     /// </summary>
     public void ActivateNextWave()
     {
-        InitWaves();
-
         if (NextWave >= CountEnemiesInWaves.Count)
         {
             return;
@@ -71,7 +60,6 @@ public class PoolSpawnSystem : MonoBehaviour
 
         if (CountAliveEnemies <= 0)
         {
-            CountAliveEnemies = 0;
             WaveClear();
         }
     }
@@ -130,7 +118,6 @@ public class PoolSpawnSystem : MonoBehaviour
 
         if (CountAliveEnemies <= 0)
         {
-            CountAliveEnemies = 0;
             WaveClear();
         }
     }
@@ -143,7 +130,7 @@ public class PoolSpawnSystem : MonoBehaviour
             ClearWaves[i] = true;
         }
 
-        if (NextWave >= CountEnemiesInWaves.Count && NextWave > 0)
+        if (NextWave >= CountEnemiesInWaves.Count)
         {
             AllWavesFinish = true;
         }

@@ -11,11 +11,6 @@ public class RocketAssault : MonoBehaviour
     public int Damage = 10;
     public float Speed = 10;
 
-    // optional
-    public GameObject FxExplosion;
-    public float TimeLifeFxExplosion = 2;
-    public AudioSource AudioExplosion;
-
     private Transform FinishPoint;
     private bool Fly;
 
@@ -90,17 +85,6 @@ public class RocketAssault : MonoBehaviour
     private void Explode(bool HitPoint)
     {
         Fly = false;
-
-        if (FxExplosion)
-        {
-            GameObject fx = Instantiate(FxExplosion, transform.position, Quaternion.identity);
-            Destroy(fx, TimeLifeFxExplosion);
-        }
-
-        if (AudioExplosion)
-        {
-            AudioExplosion.Play();
-        }
 
         if (HitPoint)
         {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// The player's gun. Fire is called every frame the trigger is held on a target, so the reload
@@ -16,16 +15,7 @@ public class RocketLounch : MonoBehaviour
     public int CurrentAmmo = 10;
     public int MaxAmmo = 30;
 
-    // optional
-    public Text TextAmmo;
-    public AudioSource AudioFire;
-
     private float TimeNextFire;
-
-    void Start()
-    {
-        ShowAmmo();
-    }
 
     public void Fire()
     {
@@ -36,35 +26,19 @@ public class RocketLounch : MonoBehaviour
 
         TimeNextFire = Time.time + TimeReload;
         CurrentAmmo--;
-        ShowAmmo();
 
         GameObject bullet = Instantiate(BulletPrefab, PointFire.position, PointFire.rotation);
         bullet.GetComponent<Rigidbody>().velocity = PointFire.forward * SpeedBullet;
         Destroy(bullet, TimeLifeBullet);
-
-        if (AudioFire)
-        {
-            AudioFire.Play();
-        }
     }
 
     public void TakeAmmo(int CountAmmo)
     {
         CurrentAmmo = Mathf.Clamp(CurrentAmmo + CountAmmo, 0, MaxAmmo);
-        ShowAmmo();
     }
 
     public void RecoveryAmmo()
     {
         CurrentAmmo = MaxAmmo;
-        ShowAmmo();
-    }
-
-    private void ShowAmmo()
-    {
-        if (TextAmmo)
-        {
-            TextAmmo.text = CurrentAmmo.ToString();
-        }
     }
 }

@@ -27,9 +27,6 @@ public class ShooterAI : MonoBehaviour
     public float SpeedRotate = 5;
     public float StopDistance = 0.5f;
 
-    // optional
-    public AudioSource AudioShoot;
-
     private Transform TargetPoint;
     private bool OnPoint;
     private float TimeNextShot;
@@ -83,6 +80,8 @@ public class ShooterAI : MonoBehaviour
             if (!TargetPoint)
             {
                 OnPoint = true;
+                // The first shot waits one interval, as on arriving.
+                TimeNextShot = Time.time + TimeBetweenShots;
                 return;
             }
         }
@@ -103,11 +102,6 @@ public class ShooterAI : MonoBehaviour
     private void Shoot()
     {
         Vector3 origin = PointShoot ? PointShoot.position : transform.position;
-
-        if (AudioShoot)
-        {
-            AudioShoot.Play();
-        }
 
         RaycastHit hit;
         if (Physics.Raycast(origin, (Player.position - origin).normalized, out hit, RangeShoot))

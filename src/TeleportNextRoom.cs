@@ -11,20 +11,12 @@ public class TeleportNextRoom : MonoBehaviour
     public GameObject ThisRoom;
     public GameObject EffectNextTeleport;
 
-    // shown when the teleport opens
-    public GameObject ObjectTeleport;
-
     public bool TeleportActive;
     private bool PlayerSent;
 
     public void ActivateTeleport()
     {
         TeleportActive = true;
-
-        if (ObjectTeleport)
-        {
-            ObjectTeleport.SetActive(true);
-        }
     }
 
     private void OnTriggerEnter(Collider other)

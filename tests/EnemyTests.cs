@@ -231,15 +231,18 @@ public class EnemyTests : SceneTest
             ai.CountScoreForMurder = 5;
             ai.Agent = enemy.AddComponent<NavMeshAgent>();
             ai.m_CheckPointTarget = target;
-            ai.PointShoot = PlayerRig.Child("Muzzle", enemy, new Vector3(0, 1.5f, -0.8f)).transform;
+            ai.PointShoot = PlayerRig.Child("Muzzle", enemy, new Vector3(0, 3.5f, 0)).transform;
         }
         points.SetActive(true);
         spawner.SetActive(true);
         Frames(1);
         pool.ActivateNextWave();
 
-        // Nearest point first, each point once; the third finds none and stays.
-        Frames(100);
+        // Nearest point first, each point once; the third finds none and stays. None shoots
+        // before one interval.
+        Frames(50);
+        Assert.Equal(100, rig.Controller.CurrentHealth);
+        Frames(50);
         Assert.Equal(target.ObjectPoints[0].position, shooters[0].transform.position);
         Assert.Equal(target.ObjectPoints[1].position, shooters[1].transform.position);
         Assert.Equal(spawner.transform.position, shooters[2].transform.position);

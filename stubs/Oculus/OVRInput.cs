@@ -8,7 +8,6 @@ public static class OVRInput
 {
     public enum Button
     {
-        None,
         PrimaryIndexTrigger,
         SecondaryIndexTrigger,
         DpadUp,
@@ -20,7 +19,6 @@ public static class OVRInput
 
     public enum Axis2D
     {
-        None,
         PrimaryTouchpad,
         SecondaryThumbstick
     }
@@ -85,7 +83,7 @@ public static class OVRInput
 
     public static void SetButton(Button button, bool isPressed)
     {
-        if (isPressed && button != Button.None)
+        if (isPressed)
         {
             pressed.Add(button);
         }

@@ -60,7 +60,7 @@ namespace UnityEngine
             Engine.DestroyLater(obj, t);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             return Engine.Instantiate(original, position, rotation);
         }
@@ -180,13 +180,8 @@ namespace UnityEngine
             return m_GameObject.GetComponent<T>();
         }
 
-        // Calls the named method, private ones too, on the scripts of this object.
-        public void SendMessage(string methodName, object value)
-        {
-            Engine.SendMessage(m_GameObject, methodName, value);
-        }
-
-        // As SendMessage, on this object and its active children.
+        // Calls the named method, private ones too, on the scripts of this object and its active
+        // children.
         public void BroadcastMessage(string methodName, object value)
         {
             Engine.SendMessage(m_GameObject, methodName, value);
@@ -218,11 +213,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             Engine.coroutines.RemoveAll(c => c.routine == routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.coroutines.Remove(routine);
         }
 
         public void StopAllCoroutines()

@@ -192,10 +192,6 @@ namespace UnityEngine
                 behaviour.awoken = true;
                 Call(behaviour, "Awake");
             }
-            if (behaviour.enabled)
-            {
-                Call(behaviour, "OnEnable");
-            }
         }
 
         // The objects under root with whether each is active in the hierarchy now.
@@ -232,10 +228,6 @@ namespace UnityEngine
                     if (wasActive)
                     {
                         coroutines.RemoveAll(c => c.owner == behaviour);
-                        if (behaviour.enabled)
-                        {
-                            Call(behaviour, "OnDisable");
-                        }
                     }
                     else if (obj.activeInHierarchy)
                     {
@@ -389,9 +381,8 @@ namespace UnityEngine
 
         // Clones the object with its children and components; references inside the clone point
         // at the clone's own parts.
-        internal static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        internal static GameObject Instantiate(GameObject source, Vector3 position, Quaternion rotation)
         {
-            var source = original is Component part ? part.gameObject : (GameObject)(Object)original;
             var map = new Dictionary<object, object>();
             var clone = CloneTree(source, null, map);
             clone.transform.position = position;
@@ -404,7 +395,7 @@ namespace UnityEngine
                 }
             }
             clone.SetActive(source.activeSelf);
-            return (T)map[original];
+            return clone;
         }
 
         static GameObject CloneTree(GameObject source, GameObject parent, Dictionary<object, object> map)

@@ -23,7 +23,6 @@ namespace UnityEngine
                 }
                 return material_;
             }
-            set { material_ = value; }
         }
     }
 
@@ -179,12 +178,6 @@ namespace UnityEngine
             floats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            float value;
-            return floats.TryGetValue(name, out value) ? value : 0f;
-        }
-
         public void SetTrigger(string name)
         {
             triggers[name] = true;
@@ -201,23 +194,19 @@ namespace UnityEngine
     {
     }
 
-    // Plays a clip; a sound stays playing until Stop.
+    // Plays a clip; here only counted.
     public class AudioSource : Behaviour
     {
         // Test's side: how many times Play was called.
         public int PlayCount;
 
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
             PlayCount++;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 

@@ -82,14 +82,17 @@ namespace UnityEngine
             return list;
         }
 
+        // Unity's default mask: every layer but 2, "Ignore Raycast".
+        private const int DefaultRaycastLayers = ~(1 << 2);
+
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
-            return Raycast(origin, direction, out hitInfo, Mathf.Infinity, -1);
+            return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
-            return Raycast(origin, direction, out hitInfo, maxDistance, -1);
+            return Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
         // The nearest hit within maxDistance on the layers of the mask (a bit per layer). A collider
