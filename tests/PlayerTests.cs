@@ -103,17 +103,19 @@ public class PlayerTests : SceneTest
     {
         var rig = new PlayerRig();
         rig.Gun.CurrentAmmo = 2;
+        rig.Gun.TimeReload = 0.2f;
         rig.Activate();
-        Target("RocketAssault", 6).SetActive(true);
+        Target("RocketAssault", 9).SetActive(true);
         Frames(10);
         Assert.Equal(2, rig.Gun.CurrentAmmo);
 
+        // The first bullet is still on its way when the second is due.
         Input.SetMouseButton(0, true);
         Frames(1);
         Assert.Equal(1, rig.Gun.CurrentAmmo);
-        Frames(20);
+        Frames(8);
         Assert.Equal(1, rig.Gun.CurrentAmmo);
-        Frames(10);
+        Frames(3);
         Assert.Equal(0, rig.Gun.CurrentAmmo);
         Frames(50);
         Assert.Equal(0, rig.Gun.CurrentAmmo);
@@ -202,8 +204,8 @@ public class PlayerTests : SceneTest
         control.KeysTrue = new Transform[3];
         for (int i = 0; i < 3; i++)
         {
-            // The second key is out of the zone at first.
-            var key = Make("Key" + i, new Vector3(i == 1 ? 30 : 20, 0, 0));
+            // The third key is out of the zone at first.
+            var key = Make("Key" + i, new Vector3(i == 2 ? 30 : 20, 0, 0));
             Box(key, new Vector3(0.2f, 0.2f, 0.2f));
             control.Keys[i] = key.AddComponent<Key>();
             control.Keys[i].Rend = key.AddComponent<MeshRenderer>();
@@ -245,12 +247,20 @@ public class PlayerTests : SceneTest
         Frames(2);
         Click();
         Click();
+        Click();
         Assert.Equal(0, control.NumberCurrentActiveKey);
         Assert.Equal(Color.red, control.Keys[1].Rend.material.color);
         Assert.Equal(Color.red, control.Keys[2].Rend.material.color);
         Assert.False(control.KeysTrue[0].gameObject.activeSelf);
 
+        // A key hidden in the zone by the reset is out of it once moved away.
+        control.Keys[1].transform.position = new Vector3(30, 0, 0);
+        Click();
+        Click();
+        Assert.Equal(0, control.NumberCurrentActiveKey);
+
         control.Keys[1].transform.position = zone.transform.position;
+        control.Keys[2].transform.position = zone.transform.position;
         Click();
         Click();
         Click();
@@ -284,7 +294,9 @@ public class PlayerTests : SceneTest
     [InlineData("PortPointRotate")]
     public void HoldOnPortPointMovesThePlayerAlongTheArc(string tag)
     {
-        var rig = new PlayerRig().Activate();
+        var rig = new PlayerRig();
+        rig.Interact.CountPointInLine = 12;
+        rig.Activate();
         var port = Make(tag, new Vector3(0, 0, 6), tag: tag);
         Box(port, new Vector3(1, 4, 1));
         var target = PlayerRig.Child("Target", port, new Vector3(0, 0, -2)).transform;
@@ -295,8 +307,8 @@ public class PlayerTests : SceneTest
         Assert.True(line.enabled);
         Assert.True(rig.Interact.CursorTime.gameObject.activeSelf);
         Assert.True(Near(new Vector3(0, 1.5f, 0), line.GetPosition(0)));
-        Assert.True(Near(new Vector3(0, 1.875f, 2), line.GetPosition(5)));
-        Assert.True(Near(new Vector3(0, 0, 4), line.GetPosition(9)));
+        Assert.True(Near(new Vector3(0, 1.875f, 2), line.GetPosition(6)));
+        Assert.True(Near(new Vector3(0, 0, 4), line.GetPosition(11)));
 
         // Released before NeedTimeWait: no move, and the timer starts over.
         Hold(Trigger, 15);
@@ -318,7 +330,8 @@ public class PlayerTests : SceneTest
         rig.Activate();
         Frames(10);
 
-        Hold(OVRInput.Button.DpadRight);
+        // Held two frames, it turns once.
+        Hold(OVRInput.Button.DpadRight, 2);
         Assert.True(rig.Player.transform.rotation == Quaternion.Euler(0, 90, 0));
         Hold(OVRInput.Button.DpadLeft);
         Assert.True(rig.Player.transform.rotation == Quaternion.identity);
@@ -352,7 +365,7 @@ public class PlayerTests : SceneTest
 
         Press(KeyCode.Q);
         Expect(1);
-        Hold(OVRInput.Button.DpadUp);
+        Hold(OVRInput.Button.DpadUp, 2);
         Expect(2);
         Press(KeyCode.Q);
         Expect(0);
@@ -368,6 +381,7 @@ public class PlayerTests : SceneTest
         Expect(2);
 
         rig.Interact.BlockSwapWeapon = true;
+        Hold(OVRInput.Button.DpadUp);
         Press(KeyCode.Q);
         Press(KeyCode.E);
         OVRTouchpad.Raise(OVRTouchpad.TouchEvent.Up);
@@ -426,6 +440,7 @@ public class PlayerTests : SceneTest
         startButton.EffectTeleport = Make("Effect");
         start.SetActive(true);
         var quit = MenuButton(rig, "Quit", -16);
+        var next = MenuButton(rig, "Continue", -15);
         quit.Activate.AddListener(rig.Controller.CallQuit);
         Frames(10);
         Assert.Equal(Color.yellow, startButton.UiText.color);
@@ -438,13 +453,17 @@ public class PlayerTests : SceneTest
         Engine.Run(1);
         Assert.Equal(Color.white, startButton.UiText.color);
 
-        // In the pause menu: hover, off the menu, back, click.
+        // In the pause menu: hover, onto the next button, off the menu, back, click.
         Press(KeyCode.P);
         Frames(1);
         Assert.Equal(Color.yellow, quit.UiText.color);
         quit.GetComponent<BoxCollider>().enabled = false;
         Frames(1);
         Assert.Equal(Color.white, quit.UiText.color);
+        Assert.Equal(Color.yellow, next.UiText.color);
+        next.gameObject.SetActive(false);
+        Frames(1);
+        Assert.Equal(Color.white, next.UiText.color);
         quit.GetComponent<BoxCollider>().enabled = true;
         Frames(1);
         Assert.Equal(Color.yellow, quit.UiText.color);

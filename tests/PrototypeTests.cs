@@ -145,7 +145,7 @@ public class PrototypeTests : SceneTest
         var gun = Make("Gun");
         var missle = gun.AddComponent<Missle>();
         missle.ani = gun;
-        gun.AddComponent<Animation>();
+        var anim = gun.AddComponent<Animation>();
         missle.muz = PlayerRig.Child("Muzzle", gun, Vector3.zero);
         var flash = missle.muz.AddComponent<MeshRenderer>();
         missle.ammoCount = 2;
@@ -162,6 +162,8 @@ public class PrototypeTests : SceneTest
         Frames(3);
         missle.Fire();
         Assert.Equal(0f, missle.ammoCount);
+        Frames(10);
+        Assert.Equal(new[] { "Idle", "Shoot", "Idle", "Shoot" }, anim.Played);
     }
 
     [Fact]

@@ -69,6 +69,8 @@ public class PlayerRig
         Prefabs = new GameObject("Prefabs");
         Prefabs.SetActive(false);
         BulletPrefab = Child("Bullet", Prefabs, Vector3.zero);
+        // on Ignore Raycast, so the pointer sees past it
+        BulletPrefab.layer = 2;
         var bullet = BulletPrefab.AddComponent<Bullet>();
         bullet.thisbody = BulletPrefab;
         bullet.diefx = Child("HitFx", Prefabs, Vector3.zero);
