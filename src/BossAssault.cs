@@ -359,6 +359,8 @@ public class BossAssault : MonoBehaviour
             //attack isnt chang but destroy
             //not possible transition to next attack, because it destroy =)
             StopAllCoroutines();
+            // A stopped WaitEndRocketAttack no longer ends the rocket attack, so it ends here.
+            AttackRocketActive = false;
 
             CurrentState = StateBoss.Death;
         }

@@ -60,10 +60,9 @@ public class Bullet : MonoBehaviour
 
         var fx = diefx;
 
-        // This moves the prefab reference itself to 1.2 below the bullet, and the copy is spawned
-        // at that position.
-        diefx.transform.position = new Vector3(thisbody.transform.position.x, thisbody.transform.position.y - 1.2f, thisbody.transform.position.z);
-        Instantiate(fx, diefx.transform.position, Quaternion.identity);
+        // The copy is spawned 1.2 below the bullet; the prefab itself stays where it is.
+        Vector3 fxPosition = new Vector3(thisbody.transform.position.x, thisbody.transform.position.y - 1.2f, thisbody.transform.position.z);
+        Instantiate(fx, fxPosition, Quaternion.identity);
 
         // While the shot sound may still be playing, the audio object is detached so it outlives
         // the bullet, then removed after 1 s.
@@ -83,8 +82,8 @@ public class Bullet : MonoBehaviour
 
         var fx = diefx;
 
-        diefx.transform.position = new Vector3(thisbody.transform.position.x, thisbody.transform.position.y - 1.2f, thisbody.transform.position.z);
-        Instantiate(fx, diefx.transform.position, Quaternion.identity);
+        Vector3 fxPosition = new Vector3(thisbody.transform.position.x, thisbody.transform.position.y - 1.2f, thisbody.transform.position.z);
+        Instantiate(fx, fxPosition, Quaternion.identity);
 
         if (!AudioFinish)
         {
@@ -101,8 +100,8 @@ public class Bullet : MonoBehaviour
 
         var fx = diefx;
 
-        diefx.transform.position = new Vector3(thisbody.transform.position.x, thisbody.transform.position.y - 1.2f, thisbody.transform.position.z);
-        Instantiate(fx, diefx.transform.position, Quaternion.identity);
+        Vector3 fxPosition = new Vector3(thisbody.transform.position.x, thisbody.transform.position.y - 1.2f, thisbody.transform.position.z);
+        Instantiate(fx, fxPosition, Quaternion.identity);
 
         if(!AudioFinish)
         {

@@ -26,10 +26,6 @@ public class CheckPlayerStayTrigger : MonoBehaviour
         {
             isPlayerOnTrigger = true;
         }
-        else if(isPlayerOnTrigger)
-        {
-            isPlayerOnTrigger = false;
-        }
     }
 
     private void OnTriggerExit(Collider other)

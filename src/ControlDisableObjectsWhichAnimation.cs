@@ -25,7 +25,7 @@ public class ControlDisableObjectsWhichAnimation : MonoBehaviour {
     }
 
     /// <summary>
-    /// Switches every listed item off. Null entries in the mesh, object and collider lists are
+    /// Switches every listed item off. Null entries in every list are
     /// skipped, so a destroyed entry does not halt the rest.
     /// </summary>
     public void DisableObjects()
@@ -52,7 +52,10 @@ public class ControlDisableObjectsWhichAnimation : MonoBehaviour {
         {
             foreach(SkinnedMeshRenderer SkinnMesh in SkinnedMeshRendererObjects)
             {
-                SkinnMesh.enabled = false;
+                if (SkinnMesh != null)
+                {
+                    SkinnMesh.enabled = false;
+                }
             }
         }
 
@@ -105,7 +108,10 @@ public class ControlDisableObjectsWhichAnimation : MonoBehaviour {
         {
             foreach (SkinnedMeshRenderer SkinnMesh in SkinnedMeshRendererObjects)
             {
-                SkinnMesh.enabled = true;
+                if (SkinnMesh != null)
+                {
+                    SkinnMesh.enabled = true;
+                }
             }
         }
 

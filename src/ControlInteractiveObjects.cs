@@ -52,10 +52,15 @@ public class ControlInteractiveObjects : MonoBehaviour
 
     /// <summary>
     /// Keys needs at least two entries, because the first branch always advances and shows Keys[1].
-    /// A miss on the first key does nothing.
+    /// A miss on the first key does nothing, and so does any input once the lock is open.
     /// </summary>
     public void CallInput()
     {
+        if (StateKey[Keys.Length - 1])
+        {
+            return;
+        }
+
         //если 1 кнопка нажата
         if (NumberCurrentActiveKey == 0)
         {

@@ -13,6 +13,12 @@ public class Detect : MonoBehaviour
         OVRTouchpad.TouchHandler += HandleTouchHandler;
         cube.GetComponent<Renderer>().material.color = Color.white;
     }
+
+    // The touchpad event is static, so the handler goes with this object.
+    void OnDestroy()
+    {
+        OVRTouchpad.TouchHandler -= HandleTouchHandler;
+    }
     void HandleTouchHandler(object sender, EventArgs e)
     {
         // The cast assumes every event raised by the touchpad carries TouchArgs.

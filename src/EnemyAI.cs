@@ -142,7 +142,7 @@ public class EnemyAI : MonoBehaviour
                 {
                     // Leaves None only through Idle. CheckState then moves it on to Walk or
                     // Attack.
-                    if (NavMesh.Raycast(transform.position, Player.position, out hit, NavMesh.AllAreas))
+                    if (!NavMesh.Raycast(transform.position, Player.position, out hit, NavMesh.AllAreas))
                     {
                         CurrentState = StateEnemy.Idle;
                     }
@@ -268,7 +268,8 @@ public class EnemyAI : MonoBehaviour
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
-        Agent.enabled = true;
+        // An obstacle switched back on meanwhile keeps the agent off.
+        Agent.enabled = !Obstacle.enabled;
     }
 
     public void DealDamage()

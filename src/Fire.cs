@@ -26,6 +26,12 @@ public class Fire : MonoBehaviour
         OVRTouchpad.TouchHandler += HandleTouchHandler;
     }
 
+    // The touchpad event is static, so the handler goes with this object.
+    void OnDestroy()
+    {
+        OVRTouchpad.TouchHandler -= HandleTouchHandler;
+    }
+
 
     /// <summary>
     /// Touch up steps to the next weapon and wraps to 0. Touch down steps back and wraps to the

@@ -79,6 +79,12 @@ public class InteractManager : MonoBehaviour
         OVRTouchpad.TouchHandler += HandleTouchHandler;
     }
 
+    // The touchpad event is static, so the handler goes with this object.
+    void OnDestroy()
+    {
+        OVRTouchpad.TouchHandler -= HandleTouchHandler;
+    }
+
     public Transform CenterEyeAnchor;
     public Transform LeftHand;
     public Transform ObjectsNeedWeapon;
@@ -491,6 +497,7 @@ public class InteractManager : MonoBehaviour
                 }
 
                 StartTime = false;
+                AllowTeleport = false;
                 CursorTime.gameObject.SetActive(false);
                 CursorTime.material.SetFloat("_ColorRampOffset", 0);
                 ProgressCursor = 0;
@@ -509,6 +516,7 @@ public class InteractManager : MonoBehaviour
             }
 
             StartTime = false;
+            AllowTeleport = false;
             CursorTime.gameObject.SetActive(false);
             CursorTime.material.SetFloat("_ColorRampOffset", 0);
             ProgressCursor = 0;

@@ -159,12 +159,12 @@ public class KamikadzeAI : MonoBehaviour
             blocked = NavMesh.Raycast(transform.position, Player.position, out NavHit, -1);
 
             // Within 4 units, with the NavMesh line to the player blocked and another enemy
-            // straight ahead, the attack starts early.
+            // straight ahead, the attack starts early, once.
             if (Distance < 4 && blocked)
             {
                 if (Physics.Raycast(transform.position, transform.forward, out PhisHit))
                 {
-                    if (PhisHit.collider.tag == "Enemy")
+                    if (PhisHit.collider.tag == "Enemy" && CurrentState != StateEnemy.Attack)
                     {
                         AnimatorEnemy.SetBool("Attack", true);
                         CurrentState = StateEnemy.Attack;
@@ -236,7 +236,8 @@ public class KamikadzeAI : MonoBehaviour
             }
 
             // нужно следовать на растсояние
-            if (Distance > StopDistance && CurrentState != StateEnemy.Walk)
+            // An early attack (see Update) holds while it is within 4 units with the way blocked.
+            if (Distance > StopDistance && CurrentState != StateEnemy.Walk && !(CurrentState == StateEnemy.Attack && Distance < 4 && blocked))
             {
                 CurrentState = StateEnemy.Walk;
                 AnimatorEnemy.SetBool("Attack", false);

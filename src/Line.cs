@@ -17,7 +17,7 @@ public class Line : MonoBehaviour
 	void Update ()
     {
         // Casts a ray of up to 20 units. On a hit, the line runs from first to the hit point and
-        // FX moves there; on a miss, the line runs from first to last.
+        // FX moves there; on a miss, the line runs from first to last and FX moves to last.
         RaycastHit hit;
         Physics.Raycast(transform.position, transform.forward, out hit, 20);
         LineRenderer LL = Li.GetComponent<LineRenderer>();
@@ -31,7 +31,7 @@ public class Line : MonoBehaviour
 
         }if (hit.collider == null)
         {
-            FX.transform.position = hit.point;
+            FX.transform.position = last.transform.position;
             LL.SetPosition(0, first.transform.position);
             LL.SetPosition(1, last.transform.position);
         }

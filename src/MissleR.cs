@@ -95,7 +95,8 @@ public class MissleR : MonoBehaviour
                 
             }
             laserLineRenderer.SetPosition(0, ra.position);
-            laserLineRenderer.SetPosition(1, hit.point);
+            // A miss draws the ray's full 100 units.
+            laserLineRenderer.SetPosition(1, hit.collider ? hit.point : ra.position - fwd * 100);
 
             // The flash scale is random between half and full FlashSize. FlashSize 2 gives 1 to 2,
             // with a fresh roll and spin each shot.

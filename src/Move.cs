@@ -50,7 +50,7 @@ public class Move : MonoBehaviour
         Vector3 controllerForwardToPlayer = (Cam.forward * ControllerAxisInput.y + Cam.right * ControllerAxisInput.x) * Speed;
 
         // The y component is dropped so head pitch does not lift or sink the player.
-        transform.Translate(controllerForwardToPlayer.x, 0, controllerForwardToPlayer.z);
+        transform.Translate(controllerForwardToPlayer.x, 0, controllerForwardToPlayer.z, Space.World);
 
     }
 }

@@ -199,7 +199,10 @@ public class PlayerController : MonoBehaviour
         {
             CurrentScore -= CountNeedScoreToResurection;
 
-            TextScore.text = "NRG: " + CurrentScore.ToString();
+            if (TextScore)
+            {
+                TextScore.text = "NRG: " + CurrentScore.ToString();
+            }
 
             Teleport(CurrentPointResurection.position, CurrentPointResurection.rotation);
 
@@ -240,11 +243,17 @@ public class PlayerController : MonoBehaviour
     IEnumerator WaitToTeleport(Transform PointTeleport, GameObject NextRoom, GameObject ThisRoom, GameObject EffectNextTeleport)
     {
         // Waiting fadeTime makes the room switch happen under a black screen. The next room is
-        // activated before the move, so the destination exists on arrival.
+        // activated before the move, so the destination exists on arrival, and the room left
+        // behind is switched off after it.
         yield return new WaitForSeconds(m_OVRScreenFade.fadeTime);
 
         NextRoom.SetActive(true);
         Teleport(PointTeleport.position, PointTeleport.rotation);
+
+        if (ThisRoom)
+        {
+            ThisRoom.SetActive(false);
+        }
 
         m_OVRScreenFade.FadeIn();
 

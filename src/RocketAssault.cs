@@ -74,8 +74,7 @@ public class RocketAssault : MonoBehaviour
             Destroy(other.gameObject);
             Explode(false);
         }
-        // Touching the point's trigger is the hit: staying in it would make the point's
-        // CheckPlayerStayTrigger forget the player.
+        // Touching the point's trigger is the hit.
         else if (other.transform == FinishPoint)
         {
             Explode(true);

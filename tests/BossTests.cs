@@ -158,6 +158,8 @@ public class BossTests : SceneTest
         Rig.Player.transform.position = Points[0].position;
         Ai.TimeWaitBeforeFirstAttack = 100;
         Ai.TimeActiveRocketAttack = 5;
+        // Someone else on his point does not hide him.
+        Box(Make("Other", Points[0].position), Vector3.one).gameObject.SetActive(true);
         Boss.SetActive(true);
         Frames(3);
         Ai.ManualPlayRocketAttack = true;
@@ -203,6 +205,9 @@ public class BossTests : SceneTest
         Ai.TimeActiveRocketAttack = 1;
         Boss.SetActive(true);
         Engine.Run(0.5f);
+        // Knocked down in the middle of a rocket attack.
+        Ai.ManualPlayRocketAttack = true;
+        Frames(1);
         foreach (var w in Weak)
         {
             w.TakeDamage(7);

@@ -165,9 +165,18 @@ public class EnemyTests : SceneTest
     [InlineData(false, false, 70, 0)]
     [InlineData(true, false, 100, 0)]
     [InlineData(false, true, 100, 10)]
-    public void KamikazeExplodesAfterWaitHurtsInRangeScoresWhenShot(bool playerLeaves, bool shot, int health, int score)
+    [InlineData(false, false, 100, 0, true)]
+    public void KamikazeExplodesAfterWaitHurtsInRangeScoresWhenShot(bool playerLeaves, bool shot, int health, int score, bool enemyAhead = false)
     {
         var rig = new PlayerRig().Activate();
+        if (enemyAhead)
+        {
+            // Another enemy, a NavMesh obstacle too, in its way: it attacks from up to 4 units.
+            var other = Make("Other", new Vector3(0, 0, 3), tag: "Enemy");
+            Box(other, Vector3.one);
+            other.AddComponent<NavMeshObstacle>();
+            other.SetActive(true);
+        }
         var enemy = Make("Kamikaze", new Vector3(0, 0, 8), tag: "Enemy");
         Box(enemy, new Vector3(1, 2, 1));
         var ai = enemy.AddComponent<KamikadzeAI>();
@@ -186,6 +195,7 @@ public class EnemyTests : SceneTest
             Frames(1);
         }
         Assert.Equal(KamikadzeAI.StateEnemy.Attack, ai.CurrentState);
+        Assert.Equal(enemyAhead, ai.Distance > ai.StopDistance);
 
         if (playerLeaves)
         {
@@ -203,6 +213,7 @@ public class EnemyTests : SceneTest
         Assert.False(enemy.activeSelf);
         Assert.Equal(health, rig.Controller.CurrentHealth);
         Assert.Equal(score, rig.Controller.CurrentScore);
+        Assert.Equal(1, ai.audiattack.PlayCount);
     }
 
     [Fact]

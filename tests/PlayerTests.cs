@@ -501,7 +501,8 @@ public class PlayerTests : SceneTest
     [Theory]
     [InlineData(50)]
     [InlineData(120)]
-    public void DeathOffersResurrectionOnlyWithEnoughScore(int score)
+    [InlineData(120, false)]
+    public void DeathOffersResurrectionOnlyWithEnoughScore(int score, bool scoreText = true)
     {
         PlayerRig rig = null;
         Engine.Scenes.Add(("Level", () => rig = new PlayerRig().Activate()));
@@ -529,6 +530,10 @@ public class PlayerTests : SceneTest
         Assert.Equal(0, Time.timeScale);
         Assert.True(AudioListener.pause);
 
+        if (!scoreText)
+        {
+            rig.Controller.TextScore = null;
+        }
         rig.Controller.Resurrection();
         if (score < 100)
         {
@@ -543,7 +548,7 @@ public class PlayerTests : SceneTest
             Assert.False(AudioListener.pause);
             return;
         }
-        Assert.Equal("NRG: 20", rig.Controller.TextScore.text);
+        Assert.Equal(scoreText ? "NRG: 20" : null, rig.Controller.TextScore?.text);
         Assert.Equal("1", rig.Controller.TextHealth.text);
         Assert.Equal(30, rig.Gun.CurrentAmmo);
         Assert.True(Near(new Vector3(30, 0, 0), rig.Player.transform.position));

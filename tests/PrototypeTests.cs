@@ -120,6 +120,11 @@ public class PrototypeTests : SceneTest
         Assert.Equal(0, fire.Weapon);
         OVRTouchpad.Raise(OVRTouchpad.TouchEvent.Down);
         Assert.True(fire.Skin[2].activeSelf && !fire.Skin[0].activeSelf);
+        // Destroyed, it hears no more touches.
+        UnityEngine.Object.Destroy(obj);
+        Frames(1);
+        OVRTouchpad.Raise(OVRTouchpad.TouchEvent.Down);
+        Assert.Equal(2, fire.Weapon);
     }
 
     [Fact]
@@ -369,6 +374,7 @@ public class PrototypeTests : SceneTest
         var player = Make("Player");
         var move = player.AddComponent<Move>();
         move.OculusController = true;
+        player.transform.rotation = Quaternion.Euler(0, 180, 0);
         move.Cam = PlayerRig.Child("Eye", player, Vector3.zero).transform;
         move.Cam.rotation = Quaternion.Euler(30, 90, 0);
         OVRInput.ActiveController = OVRInput.Controller.RTrackedRemote;

@@ -265,6 +265,12 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
     }
 
+    public enum Space
+    {
+        World,
+        Self
+    }
+
     public class Transform : Component
     {
         Transform m_Parent;
@@ -357,9 +363,9 @@ namespace UnityEngine
         }
 
         // Translate and Rotate work in the object's own space, Unity's default.
-        public void Translate(float x, float y, float z)
+        public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
         {
-            position += rotation * new Vector3(x, y, z);
+            position += (relativeTo == Space.World ? Quaternion.identity : rotation) * new Vector3(x, y, z);
         }
 
         public void Rotate(Vector3 eulers)

@@ -335,6 +335,11 @@ namespace UnityEngine
                 {
                     foreach (var component in each.components)
                     {
+                        // As in Unity, a behaviour that has woken hears OnDestroy.
+                        if (component is MonoBehaviour behaviour && behaviour.awoken)
+                        {
+                            Call(behaviour, "OnDestroy");
+                        }
                         component.destroyed = true;
                     }
                     each.destroyed = true;
