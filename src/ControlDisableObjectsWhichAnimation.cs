@@ -25,8 +25,8 @@ public class ControlDisableObjectsWhichAnimation : MonoBehaviour {
     }
 
     /// <summary>
-    /// Switches every listed item off. Null entries in every list are
-    /// skipped, so a destroyed entry does not halt the rest.
+    /// Switches every listed item off. Null entries in every list are skipped, so a destroyed entry
+    /// does not halt the rest.
     /// </summary>
     public void DisableObjects()
     {

@@ -530,6 +530,7 @@ public class PlayerTests : SceneTest
         Assert.Equal(0, Time.timeScale);
         Assert.True(AudioListener.pause);
 
+        // The score text is optional, as TakeScore treats it.
         if (!scoreText)
         {
             rig.Controller.TextScore = null;

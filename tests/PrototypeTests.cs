@@ -374,6 +374,7 @@ public class PrototypeTests : SceneTest
         var player = Make("Player");
         var move = player.AddComponent<Move>();
         move.OculusController = true;
+        // Turned round, it still goes where the camera looks.
         player.transform.rotation = Quaternion.Euler(0, 180, 0);
         move.Cam = PlayerRig.Child("Eye", player, Vector3.zero).transform;
         move.Cam.rotation = Quaternion.Euler(30, 90, 0);
