@@ -546,13 +546,9 @@ public class BossAssault : MonoBehaviour
         // Rockets launch one at a time, 0.5 s apart, after WaitToFireRockets.
         for (int i = 0; i < LeftRockets.Length; i++)
         {
-            {
-
-
-                LeftRockets[i].GetComponent<RocketAssault>().SetFinshPoint(TargetLeftRocket);
-                LeftRockets[i].GetComponent<RocketAssault>().PlayRocket();
-                yield return new WaitForSeconds(0.5f);
-            }
+            LeftRockets[i].GetComponent<RocketAssault>().SetFinshPoint(TargetLeftRocket);
+            LeftRockets[i].GetComponent<RocketAssault>().PlayRocket();
+            yield return new WaitForSeconds(0.5f);
         }
     }
 
@@ -561,13 +557,9 @@ public class BossAssault : MonoBehaviour
         yield return new WaitForSeconds(WaitToFireRockets);
         for (int i = 0; i < RightRockets.Length; i++)
         {
-            {
-
-
-                RightRockets[i].GetComponent<RocketAssault>().SetFinshPoint(TargetRightRocket);
-                RightRockets[i].GetComponent<RocketAssault>().PlayRocket();
-                yield return new WaitForSeconds(0.5f);
-            }
+            RightRockets[i].GetComponent<RocketAssault>().SetFinshPoint(TargetRightRocket);
+            RightRockets[i].GetComponent<RocketAssault>().PlayRocket();
+            yield return new WaitForSeconds(0.5f);
         }
     }
 
@@ -805,7 +797,7 @@ public class BossAssault : MonoBehaviour
 
         for(int i=0;i< boss.Length;i++)
         {
-            Destroy(boss[i].gameObject);
+            Destroy(boss[i]);
         }
        
     }

@@ -17,11 +17,7 @@ void Start ()
 	Collider[] hitColliders = Physics.OverlapSphere(transform.position,range);
 	foreach (  var i in hitColliders) 
 	{
-		// GetComponent here returns a collider on the same object, so the tag checked is that
-		// object's tag.
-		var j = i.GetComponent<Collider>();
-
-		if(j.tag == "Player" || j.tag == "Enemy1" || j.tag == "Enemy" )
+		if(i.tag == "Player" || i.tag == "Enemy1" || i.tag == "Enemy" )
 		{
 			i.BroadcastMessage("Hit",demage);
 		}

@@ -58,11 +58,9 @@ public class Bullet : MonoBehaviour
     {
         Enemy.TakeDamage(Damage);
 
-        var fx = diefx;
-
         // The copy is spawned 1.2 below the bullet; the prefab itself stays where it is.
         Vector3 fxPosition = new Vector3(thisbody.transform.position.x, thisbody.transform.position.y - 1.2f, thisbody.transform.position.z);
-        Instantiate(fx, fxPosition, Quaternion.identity);
+        Instantiate(diefx, fxPosition, Quaternion.identity);
 
         // While the shot sound may still be playing, the audio object is detached so it outlives
         // the bullet, then removed after 1 s.
@@ -80,10 +78,8 @@ public class Bullet : MonoBehaviour
     {
         Enemy.TakeDamage(Damage);
 
-        var fx = diefx;
-
         Vector3 fxPosition = new Vector3(thisbody.transform.position.x, thisbody.transform.position.y - 1.2f, thisbody.transform.position.z);
-        Instantiate(fx, fxPosition, Quaternion.identity);
+        Instantiate(diefx, fxPosition, Quaternion.identity);
 
         if (!AudioFinish)
         {
@@ -98,10 +94,8 @@ public class Bullet : MonoBehaviour
     {
         Enemy.TakeDamage(Damage);
 
-        var fx = diefx;
-
         Vector3 fxPosition = new Vector3(thisbody.transform.position.x, thisbody.transform.position.y - 1.2f, thisbody.transform.position.z);
-        Instantiate(fx, fxPosition, Quaternion.identity);
+        Instantiate(diefx, fxPosition, Quaternion.identity);
 
         if(!AudioFinish)
         {

@@ -20,7 +20,7 @@ public class CamFollow : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		var temp = player.transform.transform.position;
+		var temp = player.transform.position;
 		MainCamera.transform.position = new Vector3(temp.x, temp.y, temp.z - cameraDistOffset);
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.Versioning;
 
 /// <summary>
 /// Key-sequence lock. Keys must be hit in array order. Each correct hit shows its KeysTrue marker
@@ -125,7 +124,7 @@ public class ControlInteractiveObjects : MonoBehaviour
         for(int i = 0; i < Keys.Length; i++)
         {
             // Every key turns red when the sequence resets and stays red after later hits.
-            Keys[i].GetComponent<Key>().Rend.material.color = Color.red;
+            Keys[i].Rend.material.color = Color.red;
         }
 
         for(int i = 0; i < Keys.Length; i++)

@@ -692,7 +692,7 @@ public class InteractManager : MonoBehaviour
         int count = 1;
         for (float i = t; count < CountPointInLine; i += t)
         {
-            LinePoints[count] = Mathf.Pow(1 - i, 2) * StartPoint + 2 * (1 - i) * i * new Vector3(FirstPoint.x, FirstPoint.y, FirstPoint.z) + Mathf.Pow(i, 2) * EndPoint;
+            LinePoints[count] = Mathf.Pow(1 - i, 2) * StartPoint + 2 * (1 - i) * i * FirstPoint + Mathf.Pow(i, 2) * EndPoint;
             count++;
         }
         LinePoints[CountPointInLine - 1] = EndPoint;

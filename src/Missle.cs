@@ -28,7 +28,7 @@ public class Missle : MonoBehaviour
 
         muzle = muz.GetComponent<Renderer>();
 
-        muzle.enabled = false; ;
+        muzle.enabled = false;
         anim = ani.GetComponent<Animation>();
 
     }

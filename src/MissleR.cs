@@ -51,7 +51,7 @@ public class MissleR : MonoBehaviour
 
         muzle = muz.GetComponent<Renderer>();
 
-        muzle.enabled = false; ;
+        muzle.enabled = false;
         anim = ani.GetComponent<Animation>();
 
         audio = GetComponent<AudioSource>();
@@ -101,10 +101,9 @@ public class MissleR : MonoBehaviour
             // The flash scale is random between half and full FlashSize. FlashSize 2 gives 1 to 2,
             // with a fresh roll and spin each shot.
             float Random1 = Random.Range(FlashSize / 2f, FlashSize);
-            UnityEngine.Vector3 temp = new UnityEngine.Vector3(Random1, Random1, Random1);
-            muz.transform.localScale = temp;
+            muz.transform.localScale = new Vector3(Random1, Random1, Random1);
 
-            muz.transform.Rotate(UnityEngine.Vector3.forward, Random.Range(0, 360));
+            muz.transform.Rotate(Vector3.forward, Random.Range(0, 360));
             li.SetActive(true);
             muzle.enabled = true;
             anim.Play("Shoot", PlayMode.StopAll);
@@ -130,9 +129,8 @@ public class MissleR : MonoBehaviour
         {
             laserLineRenderer.enabled = true;
 
-            Vector3 fwd = ra.TransformDirection(Vector3.up);
             RaycastHit hit;
-            Vector3 position = new Vector3();
+            Vector3 position;
             // This ray has no distance limit. When it hits nothing, the laser ends at ra's first
             // child.
             if (Physics.Raycast(ra.position, -ra.up, out hit))

@@ -39,7 +39,7 @@ public class PlayHeal : MonoBehaviour
         {
             transform.position = new Vector3(thisbody.transform.position.x, thisbody.transform.position.y + 1.0f, thisbody.transform.position.z);
 
-            var exp = Instantiate(diefx, new Vector3(this.transform.position.x, this.transform.position.y - 1.2f, this.transform.position.z), Quaternion.identity);
+            Instantiate(diefx, new Vector3(this.transform.position.x, this.transform.position.y - 1.2f, this.transform.position.z), Quaternion.identity);
             Destroy(parent);
         }
     }

@@ -61,6 +61,6 @@ public class PointDamageBoss : MonoBehaviour
         }
 
         // The shader offset is the fraction of health lost: 25 of 100 left gives 0.75.
-        UiHealth.material.SetFloat("_ColorRampOffset", 1.0f - ((float)CurrentHealth / (float)MaxHealth));
+        UiHealth.material.SetFloat("_ColorRampOffset", 1.0f - ((float)CurrentHealth / MaxHealth));
     }
 }
