@@ -221,7 +221,7 @@ public class EnemyAI : MonoBehaviour
             // Health is reset so the pooled enemy comes back at full health.
             CurrentHealth = MaxHealth;
             transform.parent = m_PoolSpawnSystem.transform;
-            transform.localPosition = new Vector3(0, 0, 0);
+            transform.localPosition = Vector3.zero;
 
             m_PoolSpawnSystem.ReturnEnemy();
         }

@@ -117,7 +117,7 @@ public class InteractManager : MonoBehaviour
             // The shared weapon object is reset to zero local offset and rotation under its new
             // parent, so it sits exactly on the anchor point.
             ObjectsNeedWeapon.parent = PointPositionWeaponIfNoneController;
-            ObjectsNeedWeapon.localPosition = new Vector3(0, 0, 0);
+            ObjectsNeedWeapon.localPosition = Vector3.zero;
             ObjectsNeedWeapon.localRotation = Quaternion.identity;
 
             this.transform.parent = CenterEyeAnchor;
@@ -133,12 +133,12 @@ public class InteractManager : MonoBehaviour
         {
             // This check comes after the no-remote branch, so a connected left remote always wins.
             this.transform.parent = LeftHand;
-            this.transform.localPosition = new Vector3(0, 0, 0);
+            this.transform.localPosition = Vector3.zero;
             this.transform.localRotation = Quaternion.identity;
 
             // двигаем локалбну позицию, общий обьект
             ObjectsNeedWeapon.parent = LeftHand;
-            ObjectsNeedWeapon.localPosition = new Vector3(0, 0, 0);
+            ObjectsNeedWeapon.localPosition = Vector3.zero;
             ObjectsNeedWeapon.localRotation = Quaternion.identity;
         }
     }

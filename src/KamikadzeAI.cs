@@ -156,7 +156,7 @@ public class KamikadzeAI : MonoBehaviour
             // если расстояние до плэера меньше 4, путь перекрыт и впереди другой враг
 
             // атака бега
-            blocked = NavMesh.Raycast(transform.position, Player.position, out NavHit, -1);
+            blocked = NavMesh.Raycast(transform.position, Player.position, out NavHit, NavMesh.AllAreas);
 
             // Within 4 units, with the NavMesh line to the player blocked and another enemy
             // straight ahead, the attack starts early, once.
@@ -318,7 +318,7 @@ public class KamikadzeAI : MonoBehaviour
             // deactivation, so they are ready to be reused.
             transform.parent = m_PoolSpawnSystem.transform;
 
-            transform.localPosition = new Vector3(0, 0, 0);
+            transform.localPosition = Vector3.zero;
 
             CurrentHealth = MaxHealth;
             m_PoolSpawnSystem.ReturnEnemy();

@@ -143,7 +143,7 @@ public class ShooterAI : MonoBehaviour
         {
             CurrentHealth = MaxHealth;
             transform.parent = m_PoolSpawnSystem.transform;
-            transform.localPosition = new Vector3(0, 0, 0);
+            transform.localPosition = Vector3.zero;
 
             m_PoolSpawnSystem.ReturnEnemy();
         }
