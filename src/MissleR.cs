@@ -30,10 +30,10 @@ public class MissleR : MonoBehaviour
 
     public GameObject li;
 
-    float TempTime;
+    float TimeShot;
     public float FlashSize;
 
-    private bool f;
+    private bool flashShown;
 
     public AudioSource audio;
     public GameObject aubi;
@@ -63,9 +63,9 @@ public class MissleR : MonoBehaviour
     public void Fire()
     {
 
-        // f blocks new shots until Update hides the flash. lastShot and ammo are updated there,
-        // not here.
-        if ((Time.time > reloadTime + lastShot) && ammoCount > 0 && f==false)
+        // flashShown blocks new shots until Update hides the flash. lastShot and ammo are updated
+        // there, not here.
+        if ((Time.time > reloadTime + lastShot) && ammoCount > 0 && flashShown==false)
         {
             anim.Play("Idle", PlayMode.StopAll);
             
@@ -100,8 +100,8 @@ public class MissleR : MonoBehaviour
 
             // The flash scale is random between half and full FlashSize. FlashSize 2 gives 1 to 2,
             // with a fresh roll and spin each shot.
-            float Random1 = Random.Range(FlashSize / 2f, FlashSize);
-            muz.transform.localScale = new Vector3(Random1, Random1, Random1);
+            float flashScale = Random.Range(FlashSize / 2f, FlashSize);
+            muz.transform.localScale = new Vector3(flashScale, flashScale, flashScale);
 
             muz.transform.Rotate(Vector3.forward, Random.Range(0, 360));
             li.SetActive(true);
@@ -111,10 +111,10 @@ public class MissleR : MonoBehaviour
             // The sound object spawns at point1 and is destroyed after one second.
             Destroy(Instantiate(aubi, point1.transform.position, Quaternion.identity), 1f);
 
-            f = true;
+            flashShown = true;
 
             // Marks the flash start for Update's 0.02 second timer.
-            TempTime = Time.time;
+            TimeShot = Time.time;
             
         }
 
@@ -152,11 +152,11 @@ public class MissleR : MonoBehaviour
         }
 
         
-        // About 0.02 seconds after a shot, hides the flash and light, frees f, and spends one
-        // ammo. The reloadTime cooldown counts from this moment.
-        if ((Time.time > TempTime + 0.02f) && muzle.enabled == true && f==true)
+        // About 0.02 seconds after a shot, hides the flash and light, frees flashShown, and spends
+        // one ammo. The reloadTime cooldown counts from this moment.
+        if ((Time.time > TimeShot + 0.02f) && muzle.enabled == true && flashShown==true)
         {
-            f = false;
+            flashShown = false;
             li.SetActive(false);
             muzle.enabled = false;
             lastShot = Time.time;
